@@ -462,8 +462,8 @@ namespace LorvoRia
 		}
 
 		/// <summary>
-		/// Only "del*.xml" files are taken. Substring(2) leaves the "l" of "del", so "del5.xml" is
-		/// archived as "l5.xml".
+		/// Only "del*.xml" files are taken. Substring(3) drops the "del" prefix, so "del5.xml" is
+		/// archived as "5.xml".
 		/// </summary>
 		private void DoDeleteSpedCycle()
 		{
@@ -482,14 +482,14 @@ namespace LorvoRia
 						try
 						{
 							numSpedizione = DeleteSped(newFile);
-							inFile.CopyTo(inFile.DirectoryName + "\\" + inFile.Name.Substring(2),true);
+							inFile.CopyTo(inFile.DirectoryName + "\\" + inFile.Name.Substring(3),true);
 							inFile.Delete();
 							newFile.Delete();
 							finished = true;
 						}
 						catch(XmlException xmlEx)
 						{
-							inFile.CopyTo(inFile.DirectoryName + "\\Errore_" + inFile.Name.Substring(2),true);
+							inFile.CopyTo(inFile.DirectoryName + "\\Errore_" + inFile.Name.Substring(3),true);
 							inFile.Delete();
 							newFile.Delete();
 							ShowBalloonTip(xmlEx.Message,ToolTipIcon.Error);

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using LorvoRia.Properties;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace LorvoRia.Tests
 {
 	public class FormTests
@@ -10,6 +12,11 @@ namespace LorvoRia.Tests
 		internal static T Get<T>(object form,string name)
 		{
 			return (T)form.GetType().GetField(name,BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+		}
+
+		internal static void Call(object form,string name,params object[] args)
+		{
+			form.GetType().GetMethod(name,BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form,args);
 		}
 
 		[Fact]
