@@ -68,6 +68,7 @@ namespace LorvoRia
 			txtPercorsoAcrobatReader.Text = Settings.Default.PercorsoAcrobatReader;
             txtArgomentiAcrobatReader.Text = Settings.Default.ArgomentiAcrobatReader;
             txtPausaStampa.Text = Settings.Default.PausaStampa.ToString();
+            mSleep = Settings.Default.PausaStampa;
             txtUrlGls.Text = mIWS.Url;
 			timerAutoStart.Enabled = Environment.CommandLine.Contains("/start");
 		}
@@ -758,6 +759,10 @@ namespace LorvoRia
 		{
 			if(disposing && components != null)
 				components.Dispose();
+			// Mono's NotifyIcon does not join the container it is given: left undisposed, its
+			// finalizer hangs or crashes the program's exit.
+			if(disposing)
+				notifyIcon.Dispose();
 			base.Dispose(disposing);
 		}
 

@@ -17,7 +17,7 @@ namespace LorvoRia.Tests
 	{
 		private readonly LabelService mService = new LabelService();
 		private readonly string mGls = Path.Combine(Path.GetTempPath(),"gls-" + Guid.NewGuid().ToString("N"));
-		private readonly string mLocalPdf = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),"LorvoRia","Pdf");
+		private readonly string mLocalPdf = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),Application.ProductName,"Pdf");
 		private readonly frmGLS mForm;
 
 		public FolderJobTests()
@@ -31,11 +31,11 @@ namespace LorvoRia.Tests
 			Settings.Default.PercorsoGLS = mGls;
 			Settings.Default.PercorsoPDF = Path.Combine(mGls,"pdf");
 			Settings.Default.PercorsoAcrobatReader = "";
+			Settings.Default.PausaStampa = 1;
 			foreach(var folder in new[] { "addparcel","closeworkday","deletesped","pdf" })
 				Directory.CreateDirectory(Path.Combine(mGls,folder));
 			if(Directory.Exists(mLocalPdf)) Directory.Delete(mLocalPdf,true);
 			mForm = new frmGLS();
-			typeof(frmGLS).GetField("mSleep",System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(mForm,1);
 		}
 
 		public void Dispose()
@@ -100,14 +100,14 @@ namespace LorvoRia.Tests
 		[Fact]
 		public void LabelsArePrintedColliTimesAndOnceWhenColliIsNoNumber()
 		{
-			var reader = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"../../../../stubs/acrord32"));
+			var reader = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(FolderJobTests).Assembly.Location),"../../../../stubs/acrord32"));
 			File.Delete(reader + ".log");
 			FormTests.Get<TextBox>(mForm,"txtPercorsoAcrobatReader").Text = reader;
 			Write("addparcel/in1.xml",Info(Parcel(1,"2"),Parcel(2,"molti")));
 			FormTests.Call(mForm,"DoAddPacelCycle");
 			System.Threading.Thread.Sleep(500);
 			var pdfs = Directory.GetFiles(mLocalPdf,"~GLS_*.pdf").OrderBy(pdf => pdf.Contains("(2)")).ToArray();
-			Assert.Equal(new[] { pdfs[0],pdfs[0],pdfs[1] },File.ReadAllLines(reader + ".log").Select(Path.GetFullPath));
+			Assert.Equal(new[] { pdfs[0],pdfs[0],pdfs[1] },File.ReadAllLines(reader + ".log").Select(line => line.Replace('\\','/')));
 		}
 
 		[Fact]
