@@ -76,9 +76,7 @@ namespace GlsLabelService
 				var request = new XmlDocument();
 				request.Load(context.Request.InputStream);
 				var call = (XmlElement)request.SelectSingleNode("/*[local-name()='Envelope']/*[local-name()='Body']/*");
-				string result;
-				lock(mShipments)
-					result = Call(call.LocalName,call);
+				var result = Call(call.LocalName,call);
 				if(result != null)
 					result = "<gls:" + call.LocalName + "Result>" + result + "</gls:" + call.LocalName + "Result>";
 				body = "<gls:" + call.LocalName + "Response xmlns:gls=\"" + Ns + "\">" + result + "</gls:" + call.LocalName + "Response>";
