@@ -84,7 +84,15 @@ namespace LorvoRia
 		{
 			// Any non-null answer counts as connected. The query parameters only serve to obtain a
 			// reply.
-			var xn = mIWS.ListSped("AI","<customer-code>","20700101");
+			XmlNode xn = null;
+			try
+			{
+				xn = mIWS.ListSped("AI","<customer-code>","20700101");
+			}
+			catch(Exception)
+			{
+				// An unreachable network or service counts as not connected.
+			}
 			if(xn != null)
 				txtVerificaConnettivita.Text = "Riuscita!";
 			else
@@ -265,10 +273,10 @@ namespace LorvoRia
 						{
 							var inDoc = new XmlDocument();
 							inDoc.XmlResolver = null;
-							var bufferIn = File.ReadAllBytes(newFile.FullName);
 							// The bytes are decoded with the system ANSI code page, not with the
-							// encoding in the XML declaration.
-							var stringIn = System.Text.Encoding.Default.GetString(bufferIn);
+							// encoding in the XML declaration, unless a byte-order mark names the
+							// encoding (as in a working copy saved by this program).
+							var stringIn = File.ReadAllText(newFile.FullName,System.Text.Encoding.Default);
 							inDoc.LoadXml(stringIn);
 							var xnSedeGls = inDoc.SelectSingleNode("/Info/SedeGls");
 							var xnCodiceClienteGls = inDoc.SelectSingleNode("/Info/CodiceClienteGls");
@@ -424,6 +432,7 @@ namespace LorvoRia
 						// The copy overwrites any earlier "~" file. With a non-XML error, both
 						// files stay, and the request is retried next cycle.
 						var newFile = inFile.CopyTo(inFile.DirectoryName + "\\~" + inFile.Name,true);
+						finished = false;
 						try
 						{
 							var outDoc = new XmlDocument();
@@ -475,11 +484,12 @@ namespace LorvoRia
 				try
 				{
 					// This holds the number of the last successful cancellation. The message below
-					// repeats it for each later file once any cancellation has succeeded.
+					// shows it only for the file that has just succeeded.
 					var numSpedizione = string.Empty;
 					foreach(var inFile in inDirGlsPath.EnumerateFiles("del*.xml"))
 					{
 						var newFile = inFile.CopyTo(inFile.DirectoryName + "\\~" + inFile.Name,true);
+						finished = false;
 						try
 						{
 							numSpedizione = DeleteSped(newFile);
@@ -544,9 +554,9 @@ namespace LorvoRia
 			var xd = new XmlDocument();
 			xd.XmlResolver = null;
 			xd.Load(file.FullName);
-			// An explicit utf-8 declaration is prefixed, because OuterXml of a loaded document is
-			// sent as-is.
-			var xmlStr = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + xd.OuterXml;
+			// An explicit utf-8 declaration is prefixed to the root element alone, so a declaration
+			// of the file's own is not sent twice.
+			var xmlStr = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + xd.DocumentElement.OuterXml;
 			return mIWS.CloseWorkDay(xmlStr);
 		}
 
@@ -748,6 +758,7 @@ namespace LorvoRia
 				// This waits half a second so the next copy's process does not start on top of
 				// this one.
 				System.Threading.Thread.Sleep(500);//diamo il tempo al processo di start di andare avanti
+				if(foo != null) foo.Dispose();
 			}
 			catch(Exception e)
 			{

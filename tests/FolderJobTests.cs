@@ -78,6 +78,9 @@ namespace LorvoRia.Tests
 		{
 			FormTests.Call(mForm,"btnVerificaConnessione_Click",null,EventArgs.Empty);
 			Assert.Equal("Riuscita!",FormTests.Get<TextBox>(mForm,"txtVerificaConnettivita").Text);
+			FormTests.Get<IlsWebService>(mForm,"mIWS").Url = "http://127.0.0.1:1/ilswebservice.asmx";
+			FormTests.Call(mForm,"btnVerificaConnessione_Click",null,EventArgs.Empty);
+			Assert.Equal("Non riuscita",FormTests.Get<TextBox>(mForm,"txtVerificaConnettivita").Text);
 		}
 
 		[Fact]
@@ -95,6 +98,14 @@ namespace LorvoRia.Tests
 			FormTests.Call(mForm,"MovePdf");
 			Assert.Empty(Directory.GetFiles(mLocalPdf));
 			Assert.Equal(2,Directory.GetFiles(Path.Combine(mGls,"pdf"),"To_GLS_*.pdf").Length);
+		}
+
+		[Fact]
+		public void FilesWithAByteOrderMarkAreRead()
+		{
+			File.WriteAllText(Path.Combine(mGls,"addparcel/in1.xml"),"<?xml version=\"1.0\" encoding=\"utf-8\"?>" + Info(Parcel(1,"1")),new System.Text.UTF8Encoding(true));
+			FormTests.Call(mForm,"DoAddPacelCycle");
+			Assert.Equal("PdfSalvato",Load(Path.Combine(mGls,"addparcel/1.xml")).SelectSingleNode("/Info/Parcel/LorvoRia_Stato").InnerText);
 		}
 
 		[Fact]
@@ -129,11 +140,13 @@ namespace LorvoRia.Tests
 		public void CloseWorkDayConfirmsTheShipmentsItNames()
 		{
 			var number = NewShipment();
+			var declared = NewShipment();
 			Write("closeworkday/in1.xml",Info("<Parcel><NumeroSpedizione>" + number + "</NumeroSpedizione></Parcel>"));
+			Write("closeworkday/in2.xml","<?xml version=\"1.0\" encoding=\"utf-8\"?>" + Info("<Parcel><NumeroSpedizione>" + declared + "</NumeroSpedizione></Parcel>"));
 			FormTests.Call(mForm,"DoCloseWorkDayCycle");
-			Assert.Equal(number,Load(Path.Combine(mGls,"closeworkday/out.xml")).SelectSingleNode("//Parcel/NumeroSpedizione").InnerText);
-			Assert.Equal(new[] { "1.xml","out.xml" },Directory.GetFiles(Path.Combine(mGls,"closeworkday")).Select(Path.GetFileName).OrderBy(f => f));
-			Assert.Equal("S",new IlsWebService().ListSped("AI","1234","pw").SelectSingleNode("Parcel/Confermata").InnerText);
+			Assert.Contains(Load(Path.Combine(mGls,"closeworkday/out.xml")).SelectSingleNode("//Parcel/NumeroSpedizione").InnerText,new[] { number,declared });
+			Assert.Equal(new[] { "1.xml","2.xml","out.xml" },Directory.GetFiles(Path.Combine(mGls,"closeworkday")).Select(Path.GetFileName).OrderBy(f => f));
+			Assert.Equal(new[] { "S","S" },new IlsWebService().ListSped("AI","1234","pw").SelectNodes("Parcel/Confermata").Cast<XmlNode>().Select(n => n.InnerText));
 		}
 
 		[Fact]
