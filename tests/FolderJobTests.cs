@@ -140,11 +140,13 @@ namespace LorvoRia.Tests
 		public void CloseWorkDayConfirmsTheShipmentsItNames()
 		{
 			var number = NewShipment();
-			var declared = NewShipment();
 			Write("closeworkday/in1.xml",Info("<Parcel><NumeroSpedizione>" + number + "</NumeroSpedizione></Parcel>"));
+			FormTests.Call(mForm,"DoCloseWorkDayCycle");
+			Assert.Equal(number,Load(Path.Combine(mGls,"closeworkday/out.xml")).SelectSingleNode("//Parcel/NumeroSpedizione").InnerText);
+			var declared = NewShipment();
 			Write("closeworkday/in2.xml","<?xml version=\"1.0\" encoding=\"utf-8\"?>" + Info("<Parcel><NumeroSpedizione>" + declared + "</NumeroSpedizione></Parcel>"));
 			FormTests.Call(mForm,"DoCloseWorkDayCycle");
-			Assert.Contains(Load(Path.Combine(mGls,"closeworkday/out.xml")).SelectSingleNode("//Parcel/NumeroSpedizione").InnerText,new[] { number,declared });
+			Assert.Equal(declared,Load(Path.Combine(mGls,"closeworkday/out.xml")).SelectSingleNode("//Parcel/NumeroSpedizione").InnerText);
 			Assert.Equal(new[] { "1.xml","2.xml","out.xml" },Directory.GetFiles(Path.Combine(mGls,"closeworkday")).Select(Path.GetFileName).OrderBy(f => f));
 			Assert.Equal(new[] { "S","S" },new IlsWebService().ListSped("AI","1234","pw").SelectNodes("Parcel/Confermata").Cast<XmlNode>().Select(n => n.InnerText));
 		}
