@@ -749,16 +749,15 @@ namespace LorvoRia
 				// \"{0}\"" gives "/t \"C:\\x.pdf\"". A stray brace throws FormatException, which
 				// is reported here.
 				var strCommand = string.Format(txtArgomentiAcrobatReader.Text,PdfFullFileName);
-				var strPatch = EseguibileAR;
 				var processInfo = new ProcessStartInfo();
 				processInfo.WindowStyle = ProcessWindowStyle.Minimized;
-				processInfo.FileName = strPatch;
+				processInfo.FileName = EseguibileAR;
 				processInfo.Arguments = strCommand;
-				var foo = Process.Start(processInfo);
+				var process = Process.Start(processInfo);
 				// This waits half a second so the next copy's process does not start on top of
 				// this one.
 				System.Threading.Thread.Sleep(500);//diamo il tempo al processo di start di andare avanti
-				if(foo != null) foo.Dispose();
+				if(process != null) process.Dispose();
 			}
 			catch(Exception e)
 			{
