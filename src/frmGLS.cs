@@ -61,8 +61,8 @@ namespace LorvoRia
 			mTimer.Elapsed += mTimer_Elapsed;
 			mWinLog = new WindowsLog();
 			mIWS = new IlsWebService();
-			// Minus one means no timeout, so a hung call blocks the cycle indefinitely.
-			mIWS.Timeout = -1;//infinito
+			// With no timeout, a hung call blocks the cycle indefinitely.
+			mIWS.Timeout = System.Threading.Timeout.Infinite;//infinito
 			txtPercorsoGLS.Text = Settings.Default.PercorsoGLS;
 			txtPercorsoPDF.Text = Settings.Default.PercorsoPDF;
 			txtPercorsoAcrobatReader.Text = Settings.Default.PercorsoAcrobatReader;
