@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
@@ -10,7 +9,6 @@ using System.Xml;
 using MemoryMappedCache;
 using LorvoRia.GlsService;
 using LorvoRia.Properties;
-using Timer = System.Windows.Forms.Timer;
 
 namespace LorvoRia
 {
@@ -294,7 +292,7 @@ namespace LorvoRia
 								    if(!int.TryParse(xnParcel.SelectSingleNode("Colli").InnerText, out printCount))
 								    {
 								        printCount = 1;
-								    };
+								    }
 								    // The state text is overwritten as each step passes. The node
 								    // is appended only after the parcel is done, so the saved
 								    // value is the last step reached.
@@ -527,7 +525,7 @@ namespace LorvoRia
 			{
 				xd.Load(Path + "\\out.xml");
 			}
-			catch(System.Exception)
+			catch(Exception)
 			{
 				xd = new XmlDocument();
 				xd.AppendChild(xd.CreateElement("InfoLabel",""));
@@ -540,7 +538,7 @@ namespace LorvoRia
 		/// LoadXml only checks that it is well formed before the call, and it throws XmlException
 		/// if not.
 		/// </summary>
-		private XmlNode AddParcel(System.Xml.XmlNode SedeGls,System.Xml.XmlNode CodiceClienteGls,System.Xml.XmlNode PasswordClienteGls,System.Xml.XmlNode Parcel)
+		private XmlNode AddParcel(XmlNode SedeGls,XmlNode CodiceClienteGls,XmlNode PasswordClienteGls,XmlNode Parcel)
 		{
 			var xmlStr = "<?xml version=\"1.0\" encoding=\"utf-8\"?><Info>" + SedeGls.OuterXml + CodiceClienteGls.OuterXml + PasswordClienteGls.OuterXml + Parcel.OuterXml + "</Info>";
 			var xd = new XmlDocument();
@@ -549,7 +547,7 @@ namespace LorvoRia
 			return mIWS.AddParcel(xmlStr);
 		}
 
-		private XmlNode CloseWorkDay(System.IO.FileInfo file)
+		private XmlNode CloseWorkDay(FileInfo file)
 		{
 			var xd = new XmlDocument();
 			xd.XmlResolver = null;
@@ -564,7 +562,7 @@ namespace LorvoRia
 		/// All four nodes are required. A missing one throws, and the file stays in place for the
 		/// next cycle.
 		/// </summary>
-		private string DeleteSped(System.IO.FileInfo file)
+		private string DeleteSped(FileInfo file)
 		{
 			var xd = new XmlDocument();
 			xd.XmlResolver = null;
